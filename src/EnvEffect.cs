@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class EnvEffect : MonoBehaviour {
+
+	public WindController windController;
+
+	void OnMouseDown() {
+		windController.SwitchStorm();
+	}
+}
