@@ -39,7 +39,18 @@ public class AiController : MonoBehaviour {
 	{
 		if(mainCards.Length > 0)
 		{
-
+			List<PlayCard> freeCards = new List<PlayCard>();
+			for(int i = 0; i < mainCards.Length; i++)
+			{
+				if(mainCards[i] != null && !mainCards[i].coolDownTrigger)
+				{
+					freeCards.Add(mainCards[i]);
+				}
+			}
+			if(freeCards.Count > 0)
+			{
+				mainHero.SetTurnCard(freeCards[Random.Range(0, freeCards.Count)].deckIndex);
+			}
 		}
 		else
 		{
