@@ -86,7 +86,7 @@ namespace UnityEngine {
 
 		public static bool Button(Rect position, string text) { return Record("button", text, false); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Record("button", text, false); }
-		public static void Label(Rect position, string text) { if (text != string.Empty) Record("label", text, false); }
+		public static void Label(Rect position, string text) { if (!string.IsNullOrEmpty(text)) Record("label", text, false); }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect view) { return scroll; }
 		public static void EndScrollView() { }
 	}
@@ -108,7 +108,7 @@ namespace UnityEngine {
 
 		public static void Label(string text, params GUILayoutOption[] options) { Label(text, null, options); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) {
-			if (text != string.Empty) GUI.Record("label", text, false);
+			if (!string.IsNullOrEmpty(text)) GUI.Record("label", text, false);
 		}
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Record("button", text, false); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Record("button", text, false); }
