@@ -225,7 +225,7 @@ public class TurnController : MonoBehaviour {
 					nm.horderBotsAmount = 1;
 					nm.horderBotsDifficulty += 1;
 				}
-				if(nm.horderBotsAmount == 4){
+				if(nm.horderBotsDifficulty == 4){
 					drawResultScreen = true;
 					gameResult = GameResult.Win;
 					Time.timeScale = 0;
