@@ -102,14 +102,20 @@ public class Host {
 		return n;
 	}
 
+	// runs frames until the condition holds: a few seconds of game time at most
+	bool Await(Func<bool> condition) {
+		for (int i = 0; !condition(); i++) {
+			if (i == patience) return false;
+			Frame();
+		}
+		return true;
+	}
+
 	string Click(string rest) {
 		string text;
 		int number;
 		Split(rest, out text, out number);
-		for (int i = 0; Count(text) < number; i++) {
-			if (i == patience) return "not found: " + rest;
-			Frame();
-		}
+		if (!Await(() => Count(text) >= number)) return "not found: " + rest;
 		GUI.clickText = text;
 		GUI.clickNumber = number;
 		Frames(2);
@@ -120,10 +126,7 @@ public class Host {
 		string text;
 		int number;
 		Split(rest, out text, out number);
-		for (int i = 0; GUI.controls.FindAll(c => c.kind == "field").Count < number; i++) {
-			if (i == patience) return "no text field " + number;
-			Frame();
-		}
+		if (!Await(() => GUI.controls.FindAll(c => c.kind == "field").Count >= number)) return "no text field " + number;
 		GUI.typeText = text;
 		GUI.typeNumber = number;
 		Frames(2);
@@ -159,13 +162,9 @@ public class Host {
 
 	// An object the mouse can act on, by #id or name; waits for it a few seconds of game time.
 	public GameObject Wait(string name) {
-		for (int i = 0; i <= patience; i++) {
-			foreach (GameObject go in Pickable()) {
-				if ("#" + go.GetInstanceID() == name || go.GetInstanceID().ToString() == name || go.name == name) return go;
-			}
-			Frame();
-		}
-		return null;
+		GameObject found = null;
+		Await(() => (found = Pickable().Find(go => "#" + go.GetInstanceID() == name || go.GetInstanceID().ToString() == name || go.name == name)) != null);
+		return found;
 	}
 
 	public static List<GameObject> Pickable() {

@@ -39,6 +39,14 @@ public class MultiplayerTests : IDisposable {
 		w.PlayTurn(target);
 	}
 
+	// the other copy's hero all but dies, and the next turn ends the game
+	void Win(Copy other, Hero loser) {
+		Tc.SetHealth(1, loser.tcIndex);
+		PlayTurn(other, loser);
+		Assert.Contains("You won", w.screen);
+		w.Until(() => other.Sees("You loose"));
+	}
+
 	[Fact]
 	public void SkirmishIsListedJoinedAndPlayedAlikeOnBothCopies() {
 		using (Copy other = new Copy(Deck("Bob"))) {
@@ -52,10 +60,7 @@ public class MultiplayerTests : IDisposable {
 			PlayTurn(other, bob);
 			Assert.True(bob.health < 1000);
 			w.Until(() => other.Sees("healthText: " + bob.health));
-			Tc.SetHealth(1, bob.tcIndex);
-			PlayTurn(other, bob);
-			Assert.Contains("You won", w.screen);
-			w.Until(() => other.Sees("You loose"));
+			Win(other, bob);
 		}
 	}
 
@@ -79,10 +84,7 @@ public class MultiplayerTests : IDisposable {
 			w.Do("click Start Game");
 			w.Do("pick " + World.Id(bob));
 			Assert.Equal(bob, World.Player.turnOponent);
-			Tc.SetHealth(1, bob.tcIndex);
-			PlayTurn(other, bob);
-			Assert.Contains("You won", w.screen);
-			w.Until(() => other.Sees("You loose"));
+			Win(other, bob);
 		}
 	}
 
