@@ -17,6 +17,7 @@ public class World {
 		if (prefs != null) File.WriteAllText(path, prefs);
 		Environment.SetEnvironmentVariable("WOLFWARS_PREFS", path);
 		UnityEngine.Random.seed = 3;
+		Engine.errors.Clear();
 		host = new Host(realTime);
 		screen = host.Screen();
 	}
@@ -32,6 +33,7 @@ public class World {
 		foreach (string command in commands) {
 			screen = host.Execute(command);
 			Assert.DoesNotContain("not found", screen.Split('\n')[0]);
+			Assert.Empty(Engine.errors);
 		}
 		return screen;
 	}
