@@ -1,7 +1,5 @@
 // Stand-in for Unity's engine: the built-in components that the scripts use. Nothing is drawn or played;
 // they hold the state that the scripts set and read, and the console host shows.
-using System;
-
 namespace UnityEngine {
 	public class Renderer : Component {
 		public bool enabled = true;
@@ -9,10 +7,9 @@ namespace UnityEngine {
 
 	public class LineRenderer : Renderer {
 		public bool useWorldSpace;
-		[NonSerialized] Vector3[] positions = new Vector3[0];
 		public void SetColors(Color start, Color end) { }
-		public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
-		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+		public void SetVertexCount(int count) { }
+		public void SetPosition(int index, Vector3 position) { }
 	}
 
 	// size is the stand-in's own: a trigger is entered when another collider comes within that distance.
@@ -71,11 +68,10 @@ namespace UnityEngine {
 	}
 
 	public class Texture : Object {
-		public int width, height;
 	}
 
 	public class Texture2D : Texture {
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 		public void SetPixels(Color[] colors) { }
 		public void Apply() { }
 	}

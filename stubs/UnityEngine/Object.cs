@@ -31,9 +31,7 @@ namespace UnityEngine {
 		internal bool isPrefab;
 		bool active = true;
 		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {
 			this.name = name;
 			Engine.objects.Add(this);
@@ -102,7 +100,6 @@ namespace UnityEngine {
 		public GameObject gameObject { get { return owner; } internal set { owner = value; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 		public Transform transform { get { return owner.transform; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
 		public NetworkView networkView { get { return owner.networkView; } }
@@ -129,7 +126,7 @@ namespace UnityEngine {
 		[NonSerialized] internal bool awoken, started;
 
 		public Coroutine StartCoroutine(string methodName) {
-			IEnumerator routine = Engine.Call(this, methodName) as IEnumerator;
+			IEnumerator routine = Engine.Invoke(this, methodName, null) as IEnumerator;
 			if (routine == null) return null;
 			Coroutine c = new Coroutine();
 			c.owner = this;
@@ -137,7 +134,6 @@ namespace UnityEngine {
 			if (Engine.Step(c)) Engine.coroutines.Add(c);
 			return c;
 		}
-		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
 	}
 
 	public class Transform : Component {
@@ -154,10 +150,6 @@ namespace UnityEngine {
 				foreach (Transform child in children) child.position += delta;
 			}
 		}
-		public Vector3 localPosition {
-			get { return parentTransform == null ? worldPosition : worldPosition - parentTransform.worldPosition; }
-			set { position = parentTransform == null ? value : parentTransform.worldPosition + value; }
-		}
 		public Transform parent {
 			get { return parentTransform; }
 			set {
@@ -166,8 +158,6 @@ namespace UnityEngine {
 				if (value != null) value.children.Add(this);
 			}
 		}
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public Transform FindChild(string name) { return children.Find(t => t.name == name); }
 		public void LookAt(Vector3 worldPoint) { }
 	}

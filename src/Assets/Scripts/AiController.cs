@@ -42,7 +42,7 @@ public class AiController : MonoBehaviour {
 			List<PlayCard> freeCards = new List<PlayCard>();
 			for(int i = 0; i < mainCards.Length; i++)
 			{
-				if(mainCards[i] != null && !mainCards[i].coolDownTrigger)
+				if(!mainCards[i].coolDownTrigger)
 				{
 					freeCards.Add(mainCards[i]);
 				}
