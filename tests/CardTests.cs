@@ -10,8 +10,8 @@ public class CardTests {
 	static PlayCard Card(string name) { return Player.mainCards.Find(c => c.cardName == name); }
 
 	// the player's deck and one bot, dealt as the menu deals them; no game started
-	static World Table(string cards) {
-		World w = new World(World.Deck(cards.Split(' ')));
+	public static World Table(string cards, string hero = "rothal") {
+		World w = new World(World.Deck(cards.Split(' ')).Replace("rothal", hero));
 		NetworkManager nm = World.Find<NetworkManager>();
 		nm.menuController.selectedDeck = "1";
 		nm.SpawnSPPlayer(0);
@@ -107,6 +107,7 @@ public class CardTests {
 		World w = Table("AirWolf FireDragon EarthWarrior WaterWitch AirWitch");
 		Tc.SetCoopMode(true);
 		Tc.SetSPStart(true);
+		Bot.Class = Hero.HeroClass.None;
 		Bot.SetHealth(100);
 		PlayCard witch = Card("WaterWitch");
 		w.Do("drag " + World.Id(witch) + " dropZone", "rdrag " + World.Id(witch) + " " + World.Id(Bot), "click End turn");

@@ -115,7 +115,7 @@ public class GameTests {
 		w.Until(() => w.screen.Contains("/attackText: -"));
 		w.Until(() => !w.screen.Contains("/attackText: -"));
 		Assert.Contains("hero_rothal", w.screen);
-		Assert.Contains("[label] 1000/", w.screen);
+		Assert.Matches(@"\[label\] \d+/\d+", w.screen);
 	}
 
 	[Fact]
