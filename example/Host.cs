@@ -67,7 +67,9 @@ public class Host {
 			error = Press(ends[0], command == "drag" ? 0 : 1, ends[1]);
 			break;
 		case "wait":
-			Frames((int)(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture) / Engine.step));
+			float seconds;
+			if (!float.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) return "usage: wait SECONDS";
+			Frames((int)(seconds / Engine.step));
 			break;
 		case "show":
 		case "":
