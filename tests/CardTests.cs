@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static World;
 
 public class CardTests {
-	static TurnController Tc { get { return World.Game.turnController; } }
-	static Hero Player { get { return World.Player; } }
-	static Hero Bot { get { return Tc.heroes.Find(h => h.isBot); } }
 	static PlayCard Card(string name) { return Player.mainCards.Find(c => c.cardName == name); }
 
 	// the player's deck and one bot, dealt as the menu deals them; no game started

@@ -2,10 +2,10 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static World;
 
 public class MultiplayerTests : IDisposable {
 	static string Deck(string name) { return World.Deck(GameTests.Cards.Split(' ')).Replace("Alice", name); }
-	static TurnController Tc { get { return World.Game.turnController; } }
 	static Hero Other { get { return Tc.heroes.Find(h => h != null && h != World.Player); } }
 
 	World w;

@@ -1,12 +1,9 @@
 using UnityEngine;
 using Xunit;
+using static World;
 
 // The turn's rules, as TurnController and Hero play them: the player against one easy bot.
 public class TurnTests {
-	static TurnController Tc { get { return World.Game.turnController; } }
-	static Hero Player { get { return World.Player; } }
-	static Hero Bot { get { return Tc.heroes.Find(h => h.isBot); } }
-
 	static void Turn(World w, string card, bool ready) {
 		Bot.SetPrepared(true);
 		if (card != null) w.Do("drag " + World.Id(Player.mainCards.Find(c => c.cardName == card)) + " dropZone", "pick " + World.Id(Bot));

@@ -50,7 +50,9 @@ public class World {
 	}
 
 	public static GameController Game { get { return Find<GameController>(); } }
+	public static TurnController Tc { get { return Game.turnController; } }
 	public static Hero Player { get { return Game.player; } }
+	public static Hero Bot { get { return Tc.heroes.Find(h => h.isBot); } }
 
 	// runs frames until the condition holds (at most the given seconds of game time)
 	public void Until(Func<bool> condition, float seconds = 30) {
