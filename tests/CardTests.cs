@@ -82,22 +82,24 @@ public class CardTests {
 	}
 
 	[Fact]
-	public void CoolingCardIsHiddenUntilItsCooldownTurnsHavePassed() {
-		World w = Table("AirWitch EarthWitch FireWitch WaterWitch AirWolf");
-		PlayCard witch = Card("EarthWitch");
-		Player.SetTurnCard(witch.deckIndex);
-		Tc.HandleUserDeadLocal();
-		w.Do("wait 0.1");
-		Assert.True(witch.coolDownTrigger);
+	public void CoolingCardSitsOutItsCooldownTurnsAfterTheOneItWasPlayedIn() {
+		World w = Table("EarthWarrior EarthWitch FireWitch WaterWitch AirWolf");
+		PlayCard witch = Card("EarthWitch"), warrior = Card("EarthWarrior"), wolf = Card("AirWolf");
+		System.Action<PlayCard> endTurn = played => {
+			if (played != null) Player.SetTurnCard(played.deckIndex);
+			Tc.HandleUserDeadLocal();
+			w.Do("wait 0.1");
+		};
+		endTurn(witch);
 		Assert.DoesNotContain(witch.gameObject, Host.Pickable());
-		Tc.HandleUserDeadLocal();
-		w.Do("wait 0.1");
-		Assert.False(witch.coolDownTrigger);
+		endTurn(warrior);
+		Assert.DoesNotContain(witch.gameObject, Host.Pickable());
+		Assert.DoesNotContain(warrior.gameObject, Host.Pickable());
+		endTurn(null);
 		Assert.Contains(witch.gameObject, Host.Pickable());
-
-		Player.SetTurnCard(Card("AirWolf").deckIndex);
-		Tc.HandleUserDeadLocal();
-		Assert.False(Card("AirWolf").coolDownTrigger);
+		Assert.Contains(warrior.gameObject, Host.Pickable());
+		endTurn(wolf);
+		Assert.Contains(wolf.gameObject, Host.Pickable());
 	}
 
 	[Fact]

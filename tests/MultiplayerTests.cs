@@ -65,6 +65,22 @@ public class MultiplayerTests : IDisposable {
 	}
 
 	[Fact]
+	public void AssaultWitchCastOnTheOtherCopyRaisesItsCardsOnTheHostsCopy() {
+		using (Copy other = new Copy(World.Deck("FireWitch AirWolf EarthWarrior WaterWolf FireWolf".Split(' ')).Replace("Alice", "Bob").Replace("rothal", "erghar"))) {
+			w.Do("click Multiplayer", "click Create game");
+			Join(other, "1/2");
+			w.Do("click Choose deck", "click choose");
+			Choose(other, 2);
+			w.Do("click Start Game");
+			Hero bob = Other;
+			w.Until(() => bob.mainCards.Count == 5);
+			other.Do("drag FireWitch(Clone) dropZone");
+			PlayTurn(other, bob);
+			Assert.Equal(55, bob.mainCards.Find(c => c.cardName == "AirWolf").hitpointPower);
+		}
+	}
+
+	[Fact]
 	public void CoopTeamsAreJoinedAlliesSparedAndTheTeamResultShown() {
 		using (Copy other = new Copy(Deck("Bob"))) {
 			w.Do("click Multiplayer", "click co-op", "click Create 1vs2 Co-op");

@@ -44,9 +44,7 @@ public class PlayCard : MonoBehaviour {
 	private int healingSpell = 50;
 
 	public static class cardRaces {
-		public const int wolf = 1;
 		public const int Monster = 2; // dragon
-		public const int warrior = 3;
 		public const int Clerk = 4; // witch
 	}
 
@@ -72,7 +70,7 @@ public class PlayCard : MonoBehaviour {
 			}
 		}
 
-		if (coolDownTrigger && cooledDown >= coolDown) {
+		if (coolDownTrigger && cooledDown > coolDown) { // the turn it was played in counted one
 			SetCoolDownTrigger(false);
 		}
 
@@ -178,12 +176,13 @@ public class PlayCard : MonoBehaviour {
 
 	private void FinishTurn() {
 		turnPhase = 0;
-		if (race == cardRaces.Clerk && mainHero.networkView.isMine) {
+		if (race == cardRaces.Clerk) {
 			CastSpell();
 		}
 		mainHero.EndTurn();
 	}
 
+	// on every copy: recon and assault act where the host computes damage; stamina and healing send themselves on
 	private void CastSpell() {
 		Hero target = mainHero;
 		if (coopHero != null && !coopHero.dead) {
@@ -194,7 +193,7 @@ public class PlayCard : MonoBehaviour {
 			target.AdjustReconResistance(reconSpell);
 			reconHero = target;
 		}
-		else if (element == 2) { // stamina
+		else if (element == 2 && mainHero.networkView.isMine) { // stamina
 			target.SetConcentrate(target.concentration + staminaSpell);
 		}
 		else if (element == 3) { // assault
@@ -202,16 +201,21 @@ public class PlayCard : MonoBehaviour {
 				target.mainCards[i].AdjustAssault(assaultSpell);
 			}
 		}
-		else if (element == 4) { // healing
+		else if (element == 4 && mainHero.networkView.isMine) { // healing
 			target.SetHealth(Mathf.Min(target.defaultHealth, target.health + healingSpell));
 		}
 	}
 
 	public void ChangeCoopHero(Hero ally) {
 		if (ally != null && !ally.dead && mainHero != null && ally.coopTeamIndex == mainHero.coopTeamIndex) {
-			coopHero = ally;
+			networkView.RPC("ChangeCoopHeroRPC", RPCMode.All, ally.tcIndex);
 		}
 		checkRightDrag = false;
+	}
+
+	[RPC]
+	private void ChangeCoopHeroRPC(int allyTcIndex) {
+		coopHero = gc.turnController.heroes.Find(h => h != null && h.tcIndex == allyTcIndex);
 	}
 
 	// ------- cooldown
