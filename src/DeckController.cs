@@ -195,7 +195,11 @@ public class DeckController : MonoBehaviour {
 			}
 		}
 
-		GUILayout.EndScrollView();	
+		if(_col != 0){
+			GUILayout.EndHorizontal();
+		}
+
+		GUI.EndScrollView();	
 	}
 
 	private void DrawInfoCard(){

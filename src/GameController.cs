@@ -66,12 +66,12 @@ public class GameController : MonoBehaviour {
 		}
 		
 		if(Input.GetKeyDown("left") || Input.GetKeyDown("a")){
-			if(!turnController.turning && turnController.GameIsPlayed()){
+			if(turnController != null && !turnController.turning && turnController.GameIsPlayed()){
 				mainCamera.MoveLeft();
 			}
 		}else
 		if(Input.GetKeyDown("right") || Input.GetKeyDown("d")){
-			if(!turnController.turning && turnController.GameIsPlayed()){
+			if(turnController != null && !turnController.turning && turnController.GameIsPlayed()){
 				mainCamera.MoveRight();
 			}
 		}

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -54,6 +55,17 @@ public class GameTests {
 		nm.horderBotsDifficulty = 3;
 		for (int turn = 0; turn < 60 && !tc.drawResultScreen; turn++) w.PlayTurn(LivingEnemy());
 		Assert.Contains("You won", w.screen);
+	}
+
+	[Fact]
+	public void BotWithFewerAllowedCardsThanADeckHoldsIsDealtThose() {
+		World w = new World(World.Deck(Cards.Split(' ')));
+		NetworkManager nm = World.Find<NetworkManager>();
+		AIBot prefab = nm.aiBotPrefab.GetComponent<AIBot>();
+		prefab.cardsPrefabs = prefab.cardsPrefabs.FindAll(c => c.GetComponent<PlayCard>().race != 1); // easy: only the four warriors
+		nm.SpawnAISPBots(1, 1);
+		Task frames = Task.Run(() => w.Until(() => World.Bot != null && World.Bot.mainCards.Count == 4));
+		Assert.True(frames.Wait(20000), "the bot's deck is never dealt");
 	}
 
 	[Fact]

@@ -65,6 +65,8 @@ public class MenuTests {
 	[Fact]
 	public void DeckIsEditedAndDeleted() {
 		World w = new World(World.Deck("AirWolf", "FireDragon", "EarthWarrior", "WaterWitch", "AirWitch"));
+		DeckController dc = World.Find<DeckController>();
+		dc.cards = System.Array.FindAll(dc.cards, card => card.name != "cardTex_FireWolf"); // the last row of cards is not full
 		w.Do("click Create/Edit Deck", "click edit");
 		Assert.Contains("CardSlot4[cardTex_AirWitch]", w.screen);
 		w.Do("pick CardSlot4", "click cardTex_EarthWolf", "click Add", "click Save Deck");

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static World;
@@ -9,6 +10,11 @@ public class MultiplayerTests : IDisposable {
 	static Hero Other { get { return Tc.heroes.Find(h => h != null && h != World.Player); } }
 
 	World w;
+
+	// the calls that the server keeps for later joiners
+	static int Buffered() {
+		return ((System.Collections.IList)typeof(Network).GetField("buffered", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Count;
+	}
 
 	public MultiplayerTests() {
 		string folder = Path.Combine(Path.GetTempPath(), "wolfwars-" + Guid.NewGuid());
@@ -51,6 +57,9 @@ public class MultiplayerTests : IDisposable {
 	public void SkirmishIsListedJoinedAndPlayedAlikeOnBothCopies() {
 		using (Copy other = new Copy(Deck("Bob"))) {
 			w.Do("click Multiplayer", "click Create game");
+			int buffered = Buffered();
+			w.Do("wait 1");
+			Assert.Equal(buffered, Buffered());
 			Join(other, "1/2");
 			w.Do("click Choose deck", "click choose");
 			Choose(other, 2);

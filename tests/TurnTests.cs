@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using static World;
@@ -36,6 +37,33 @@ public class TurnTests {
 		Turn(w, "AirWolf", true);
 		Assert.True(Bot.dead);
 		Assert.Contains("You won", w.Do("show"));
+	}
+
+	[Fact]
+	public void CoopGameEndsWhenATeamHasNoSurvivorAndTheTeamWithOneWins() {
+		World w = new World(World.Deck(GameTests.Cards.Split(' ')));
+		NetworkManager nm = World.Find<NetworkManager>();
+		nm.menuController.selectedDeck = "1";
+		nm.SpawnSPPlayer(0);
+		nm.SpawnAISPBots(3, 1);
+		w.Until(() => Tc.heroes.Count == 4 && Tc.heroes.TrueForAll(h => h.mainCards.Count == 5));
+		List<Hero> bots = Tc.heroes.FindAll(h => h.isBot);
+		Player.coopTeamIndex = bots[0].coopTeamIndex = bots[1].coopTeamIndex = 1;
+		bots[2].coopTeamIndex = 2;
+		Network.InitializeServer(3, 25001, false);
+		try {
+			Tc.SetCoopStart(true);
+			bots[0].Die();
+			bots[1].Die();
+			w.Do("wait 1");
+			Assert.False(Tc.drawResultScreen);
+			bots[2].Die();
+			w.Do("wait 1");
+			Assert.Equal(TurnController.GameResult.Win, Tc.gameResult);
+		}
+		finally {
+			Network.Disconnect();
+		}
 	}
 
 	[Fact]

@@ -22,7 +22,7 @@ public class MenuController : MonoBehaviour {
 	
 	public TurnController turnController;
 	
-	public float mainMenuWidth = Screen.width/3;
+	public float mainMenuWidth;
 	
 	public float buttonWidth = 250;
 	public float buttonHeight = 30;

@@ -1,6 +1,7 @@
 // Stand-in for Unity's immediate-mode GUI: nothing is drawn. Each control drawn in OnGUI is recorded (kind
 // and text, or the texture's name) for the console host's screen, and a control answers the input that
 // the host left pending for it (a click on the Nth control of a text, text typed into the Nth field).
+// Layout groups are counted: one ended and never begun, or begun and never ended, is the script's error.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -95,15 +96,22 @@ namespace UnityEngine {
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 
-		public static void BeginArea(Rect area, GUIStyle style) { }
-		public static void EndArea() { }
-		public static void BeginHorizontal(params GUILayoutOption[] options) { }
-		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
-		public static void EndHorizontal() { }
-		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void EndVertical() { }
-		public static Vector2 BeginScrollView(Vector2 scroll, params GUILayoutOption[] options) { return scroll; }
-		public static void EndScrollView() { }
+		// layout groups begun and not yet ended in this OnGUI call
+		internal static int groups;
+
+		static void End() {
+			if (--groups < 0) throw new System.InvalidOperationException("a layout group is ended that was never begun");
+		}
+
+		public static void BeginArea(Rect area, GUIStyle style) { groups++; }
+		public static void EndArea() { End(); }
+		public static void BeginHorizontal(params GUILayoutOption[] options) { groups++; }
+		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { groups++; }
+		public static void EndHorizontal() { End(); }
+		public static void BeginVertical(params GUILayoutOption[] options) { groups++; }
+		public static void EndVertical() { End(); }
+		public static Vector2 BeginScrollView(Vector2 scroll, params GUILayoutOption[] options) { groups++; return scroll; }
+		public static void EndScrollView() { End(); }
 		public static void Space(float pixels) { }
 
 		public static void Label(string text, params GUILayoutOption[] options) { Label(text, null, options); }

@@ -57,7 +57,7 @@ public class AIBot : MonoBehaviour
 				GetHero();
 			}
 
-			if(randomizeCards || cardsPrefabs == null)
+			if(randomizeCards || mainCardsPrefabs.Count == 0)
 			{				
 				GetCards();
 			}
@@ -85,7 +85,7 @@ public class AIBot : MonoBehaviour
 	{
 		if(cardsPrefabs != null && cardsPrefabs.Count > 0)
 		{
-			while(mainCardsPrefabs == null || mainCardsPrefabs.Count < 5)
+			while((mainCardsPrefabs == null || mainCardsPrefabs.Count < 5) && cardsPrefabs.Exists(card => CardAllowedByLevel(card) && CardAllowedByPresence(card)))
 			{
 				GetCard();
 			}

@@ -282,7 +282,7 @@ public class Hero : MonoBehaviour {
 			this.checkTurnSkip = true;
 			if (this.skippedTurns == this.refillStaminaAfterTurns) {
 				for (int i=0; i<this.staminaTurnRefill; i++) {
-					if (this.concentration+1<defaultConcentration) {
+					if (this.concentration+1<=defaultConcentration) {
 						this.SetConcentrate(this.concentration+1);
 					}
 					else {

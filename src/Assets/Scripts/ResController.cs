@@ -21,8 +21,8 @@ public class ResController : MonoBehaviour
     float sizeD = 6.7f;
     float sizeE = 5.95f;
 
-    float width = Screen.width;
-    float height = Screen.height;
+    float width;
+    float height;
 
     void Awake()
     {

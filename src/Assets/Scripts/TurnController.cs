@@ -38,6 +38,9 @@ public class TurnController : MonoBehaviour {
 	int aliveHeroes;
 	int aliveHeroesTeamA;
 	int aliveHeroesTeamB;
+
+	Texture2D greenTex;
+	Texture2D redTex;
 	
 	void Awake(){
 		defaultTimerValue = turnTimer;
@@ -51,11 +54,12 @@ public class TurnController : MonoBehaviour {
 			for(int z = 0; z < heroes.Count; z++){
 				if(heroes[z] == null){
 					heroes.RemoveAt(z);
+					z--;
 				}
 			}
 			aliveHeroes = heroes.Count;
-			aliveHeroesTeamA = 1;
-			aliveHeroesTeamB = 1;
+			aliveHeroesTeamA = 0;
+			aliveHeroesTeamB = 0;
 			if(GetSkirmishStart() && Network.isServer && !turning){
 				for(int z = 0; z < heroes.Count; z++){
 				if(heroes[z] != null && heroes[z].dead == true){
@@ -72,14 +76,10 @@ public class TurnController : MonoBehaviour {
 					if(gc.player.coopTeamIndex == heroes[z].coopTeamIndex){
 						if(heroes[z].dead == false){
 							aliveHeroesTeamA += 1;
-						}else{
-							aliveHeroesTeamA -= 1;
 						}
 					}else{
 						if(heroes[z].dead == false){
 							aliveHeroesTeamB += 1;
-						}else{
-							aliveHeroesTeamB -= 1;
 						}
 					}
 				}
@@ -302,14 +302,10 @@ public class TurnController : MonoBehaviour {
 			if(gc.player.coopTeamIndex == heroes[z].coopTeamIndex){
 				if(heroes[z].dead == false){
 					teamAPLayers += 1;
-				}else{
-					teamAPLayers -= 1;
 				}
 			}else{
 				if(heroes[z].dead == false){
 					teamBPLayers += 1;
-				}else{
-					teamBPLayers -= 1;
 				}
 			}
 		}
@@ -483,7 +479,7 @@ public class TurnController : MonoBehaviour {
 	public void SetCoopMode(bool cMode){
 		coopMode = cMode;
 		if(Network.isServer){
-			networkView.RPC("SetCoopModeRPC", RPCMode.AllBuffered, cMode);
+			networkView.RPC("SetCoopModeRPC", RPCMode.All, cMode);
 		}
 	}
 	
@@ -662,7 +658,10 @@ public class TurnController : MonoBehaviour {
 				float enemyWidth = guiBtnW * enemyTeam;
 				
 				GUIStyle greenLayout = new GUIStyle();
-				greenLayout.normal.background = MakeTex(1, 1, Color.green);
+				if(greenTex == null){
+					greenTex = MakeTex(1, 1, Color.green);
+				}
+				greenLayout.normal.background = greenTex;
 				
 				GUIStyle textLabelX = new GUIStyle();
 				//HEADING OF THE PANEL
@@ -692,7 +691,10 @@ public class TurnController : MonoBehaviour {
 				GUILayout.EndArea();
 				
 				GUIStyle redLayout = new GUIStyle();
-				redLayout.normal.background = MakeTex(1, 1, Color.red);
+				if(redTex == null){
+					redTex = MakeTex(1, 1, Color.red);
+				}
+				redLayout.normal.background = redTex;
 				GUILayout.BeginArea(new Rect(Screen.width - enemyWidth,0,enemyWidth,150* ratio), nm.deckController.scrollStyle);
 				GUILayout.BeginHorizontal(redLayout);
 				GUILayout.Label(string.Empty, heading);

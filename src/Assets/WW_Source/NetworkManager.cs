@@ -58,16 +58,16 @@ public class NetworkManager : MonoBehaviour {
 			// Server checks when a new player should be spawned
 			if(Network.isServer && checkPlayers) {
 				playerCount = Network.connections.Length;
-				networkView.RPC("StartDrawingSkirmishGUI",RPCMode.AllBuffered);
-				networkView.RPC("StartSkirmishSessionRPC", RPCMode.AllBuffered);
+				networkView.RPC("StartDrawingSkirmishGUI",RPCMode.All);
+				networkView.RPC("StartSkirmishSessionRPC", RPCMode.All);
 			}
 		}
 		else {
 			// Server checks when a new player should be spawned
 			if(Network.isServer && checkPlayers) {
 				playerCount = Network.connections.Length;
-				networkView.RPC("StartDrawingCoopGUI",RPCMode.AllBuffered);
-				networkView.RPC("StartCoopSessionRPC", RPCMode.AllBuffered);
+				networkView.RPC("StartDrawingCoopGUI",RPCMode.All);
+				networkView.RPC("StartCoopSessionRPC", RPCMode.All);
 			}
 		}
 	}
