@@ -7,14 +7,14 @@ using static World;
 public class CardTests {
 	static PlayCard Card(string name) { return Player.mainCards.Find(c => c.cardName == name); }
 
-	// the player's deck and one bot, dealt as the menu deals them; no game started
-	public static World Table(string cards, string hero = "rothal") {
+	// the player's deck and easy bots, dealt as the menu deals them; no game started
+	public static World Table(string cards, string hero = "rothal", int bots = 1) {
 		World w = new World(World.Deck(cards.Split(' ')).Replace("rothal", hero));
 		NetworkManager nm = World.Find<NetworkManager>();
 		nm.menuController.selectedDeck = "1";
 		nm.SpawnSPPlayer(0);
-		nm.SpawnAISPBots(1, 1);
-		w.Until(() => Tc.heroes.Count == 2 && Tc.heroes.TrueForAll(h => h.mainCards.Count == 5 && h.classesInitialized));
+		nm.SpawnAISPBots(bots, 1);
+		w.Until(() => Tc.heroes.Count == 1 + bots && Tc.heroes.TrueForAll(h => h.mainCards.Count == 5 && h.classesInitialized));
 		return w;
 	}
 

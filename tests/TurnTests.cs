@@ -41,12 +41,7 @@ public class TurnTests {
 
 	[Fact]
 	public void CoopGameEndsWhenATeamHasNoSurvivorAndTheTeamWithOneWins() {
-		World w = new World(World.Deck(GameTests.Cards.Split(' ')));
-		NetworkManager nm = World.Find<NetworkManager>();
-		nm.menuController.selectedDeck = "1";
-		nm.SpawnSPPlayer(0);
-		nm.SpawnAISPBots(3, 1);
-		w.Until(() => Tc.heroes.Count == 4 && Tc.heroes.TrueForAll(h => h.mainCards.Count == 5));
+		World w = CardTests.Table(GameTests.Cards, "rothal", 3);
 		List<Hero> bots = Tc.heroes.FindAll(h => h.isBot);
 		Player.coopTeamIndex = bots[0].coopTeamIndex = bots[1].coopTeamIndex = 1;
 		bots[2].coopTeamIndex = 2;
