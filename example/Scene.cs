@@ -128,7 +128,7 @@ public static class Scene {
 		dc.gameController = gc;
 		dc.testprefab = hand;
 		dc.scrollStyle = new GUIStyle();
-		dc.reservedCars = new List<Texture>();
+		dc.reservedCards = new List<Texture>();
 		dc.cards = new Texture[cardPrefabs.Count];
 		dc.playCards = new List<PlayCard>();
 		for (int i = 0; i < cardPrefabs.Count; i++) {

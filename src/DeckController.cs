@@ -24,7 +24,7 @@ public class DeckController : MonoBehaviour {
 
 	public string choosedHero = "";
 
-	public List<Texture> reservedCars;
+	public List<Texture> reservedCards;
 	public int maxCards = 5;
 
 	public GameObject testprefab;
@@ -70,18 +70,18 @@ public class DeckController : MonoBehaviour {
 		menuMiddleX = menuZeroX + menuAreaWidth / 2;
 		menuMiddleY = menuAreaHeight / 2;
 
-		// if have cars holds texture
-		if(reservedCars.Count > 0){
-			for(int i = 0; i < reservedCars.Count; i++){
+		// if have cards holds texture
+		if(reservedCards.Count > 0){
+			for(int i = 0; i < reservedCards.Count; i++){
 				if(reservedCardsSlots[i]){
-					reservedCardsSlots[i].texture = reservedCars[i];
+					reservedCardsSlots[i].texture = reservedCards[i];
 					// enable clean slot script
 					reservedCardsSlots[i].gameObject.transform.GetComponent<CleanSlot>().enabled = true;
 				}
 			}
 		}
-		if(reservedCars.Count < maxCards){
-			for(int i = reservedCars.Count; i < maxCards; i++){
+		if(reservedCards.Count < maxCards){
+			for(int i = reservedCards.Count; i < maxCards; i++){
 				if(reservedCardsSlots[i]){
 					reservedCardsSlots[i].texture = null;
 					// disable clean slot script
@@ -111,7 +111,7 @@ public class DeckController : MonoBehaviour {
 	}
 
 	public void Reset() {
-		reservedCars = new List<Texture>();
+		reservedCards = new List<Texture>();
 		choosedHero = string.Empty;
 		drawCards = false;
 		editingDeckKey = string.Empty;
@@ -258,15 +258,15 @@ public class DeckController : MonoBehaviour {
 			}
 
 			int _skipCards = 0;
-			for(int i = 0; i < reservedCars.Count; i++){
-				if(drawCardInfoIndex != 0 && reservedCars[i] == cards[drawCardInfoIndex - 1]){
+			for(int i = 0; i < reservedCards.Count; i++){
+				if(drawCardInfoIndex != 0 && reservedCards[i] == cards[drawCardInfoIndex - 1]){
 					_skipCards++;
 				}
 			}
 
-			if(_skipCards < 1 && reservedCars.Count < maxCards){
+			if(_skipCards < 1 && reservedCards.Count < maxCards){
 				if(GUILayout.Button("Add", btnStyle)){
-					reservedCars.Add(cards[drawCardInfoIndex - 1]);
+					reservedCards.Add(cards[drawCardInfoIndex - 1]);
 					drawCardInfoIndex = 0;
 				}
 			}
@@ -363,19 +363,19 @@ public class DeckController : MonoBehaviour {
 	private void DrawCard(Texture card){
 
 		// not showing card infomation
-		if(drawCardInfoIndex == 0 && reservedCars.Count < maxCards){
+		if(drawCardInfoIndex == 0 && reservedCards.Count < maxCards){
 
 			int _skipCards = 0;
 
-			for(int i = 0; i < reservedCars.Count; i++){
-				if(reservedCars[i] == card){
+			for(int i = 0; i < reservedCards.Count; i++){
+				if(reservedCards[i] == card){
 					_skipCards++;
 				}
 			}
 
 			// add card
 			if(_skipCards < 1){
-				reservedCars.Add(card);
+				reservedCards.Add(card);
 			}
 
 		}
@@ -573,7 +573,7 @@ public class DeckController : MonoBehaviour {
 			
 			for(int j = 0; j < cards.Length; j++){
 				if(card == cards[j].name){
-					reservedCars.Add(cards[j]);
+					reservedCards.Add(cards[j]);
 					break;
 				}
 			}

@@ -641,7 +641,7 @@ public class MenuController : MonoBehaviour {
 								}
 							}
 							GUILayout.Space(15*scaleP);
-							//Car container
+							//Card container
 							GUILayout.BeginHorizontal();
 								for (int j = 0; j < 5; j++) {
 									string currentCard = PlayerPrefs.GetString("dhero_" + key + "_c" + j);
@@ -696,7 +696,7 @@ public class MenuController : MonoBehaviour {
 			// Draw deckinfo
 			DrawBackButton(21);
 			GUI.Label (new Rect (mainMenuStartX, mainMenuStartY, buttonWidth, buttonHeight*7), "Now select 5 cards to your deck. You can't have same card in the deck. Tap on card will add that card to your deck. To remove card from deck, simply tap on card in your deck.");
-			if (deckController.reservedCars.Count == 5) {
+			if (deckController.reservedCards.Count == 5) {
 				if(GUI.Button(new Rect(mainMenuStartX,mainMenuStartY+235,buttonWidth,buttonHeight), "Save Deck", mainMenuStyle)) {
 					deckController.drawCardInfoIndex = 0;
 					if (deckController.editingDeckKey == string.Empty) {
@@ -705,14 +705,14 @@ public class MenuController : MonoBehaviour {
 						
 						PlayerPrefs.SetInt("PlayerDecks", deckKey);
 						PlayerPrefs.SetString("dhero_" + deckKey, deckController.choosedHero);
-						for (int i = 0; i < deckController.reservedCars.Count; i++) {
-							PlayerPrefs.SetString("dhero_" + deckKey + "_c" + i, deckController.reservedCars[i].name.ToString());
+						for (int i = 0; i < deckController.reservedCards.Count; i++) {
+							PlayerPrefs.SetString("dhero_" + deckKey + "_c" + i, deckController.reservedCards[i].name.ToString());
 						}
 					}
 					else {
 						PlayerPrefs.SetString(deckController.editingDeckKey, deckController.choosedHero);
-						for (int i = 0; i < deckController.reservedCars.Count; i++) {
-							PlayerPrefs.SetString(deckController.editingDeckKey + "_c" + i, deckController.reservedCars[i].name.ToString());
+						for (int i = 0; i < deckController.reservedCards.Count; i++) {
+							PlayerPrefs.SetString(deckController.editingDeckKey + "_c" + i, deckController.reservedCards[i].name.ToString());
 						}
 					}
 					PlayerPrefs.Save();
@@ -723,7 +723,7 @@ public class MenuController : MonoBehaviour {
 				if (deckController.editingDeckKey != string.Empty && GUI.Button(new Rect(mainMenuStartX,mainMenuStartY+235+(buttonHeight+buttonSpace),buttonWidth,buttonHeight), "Delete Deck", mainMenuStyle)) {
 					deckController.drawCardInfoIndex = 0;
 					PlayerPrefs.DeleteKey(deckController.editingDeckKey);
-					for (int i = 0; i < deckController.reservedCars.Count; i++) {
+					for (int i = 0; i < deckController.reservedCards.Count; i++) {
 						PlayerPrefs.DeleteKey(deckController.editingDeckKey + "_c" + i);
 					}
 					PlayerPrefs.Save();

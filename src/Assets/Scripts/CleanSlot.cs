@@ -15,7 +15,7 @@ public class CleanSlot : MonoBehaviour {
 		{
 			if(Input.GetMouseButtonDown(0))
 			{
-				dc.reservedCars.RemoveAt(index);
+				dc.reservedCards.RemoveAt(index);
 				this.enabled = false;
 			}
 		}
