@@ -51,8 +51,8 @@ public class GameTests {
 		Assert.Equal(1000, Game.player.health);
 
 		NetworkManager nm = tc.nm;
-		nm.horderBotsAmount = 3;
-		nm.horderBotsDifficulty = 3;
+		nm.hordeBotsAmount = 3;
+		nm.hordeBotsDifficulty = 3;
 		for (int turn = 0; turn < 60 && !tc.drawResultScreen; turn++) w.PlayTurn(LivingEnemy());
 		Assert.Contains("You won", w.screen);
 	}

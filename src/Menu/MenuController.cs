@@ -56,9 +56,9 @@ public class MenuController : MonoBehaviour {
 	
 	public Vector2 scrollHosts;
 	
-	public int selectedMPGrindInt = 0;	
+	public int selectedMPGridInt = 0;	
 	public int selectedSkirmishGridInt = 0;
-	public int selectedSPGrindInt = 0;
+	public int selectedSPGridInt = 0;
 	public int selectedDifficulty = 0;
 	public int selectedCoopGridInt = 0;
 	
@@ -313,11 +313,11 @@ public class MenuController : MonoBehaviour {
 				GUILayout.EndHorizontal();
 
 				GUILayout.BeginHorizontal(deckController.scrollStyle);
-					selectedSPGrindInt = GUILayout.SelectionGrid (selectedSPGrindInt, spGridGames, 1);
+					selectedSPGridInt = GUILayout.SelectionGrid (selectedSPGridInt, spGridGames, 1);
 				GUILayout.EndHorizontal();
 				
-				if (selectedSPGrindInt != 2) {
-					if (selectedSPGrindInt == 0) {
+				if (selectedSPGridInt != 2) {
+					if (selectedSPGridInt == 0) {
 						GUILayout.BeginHorizontal ();
 							GUILayout.Label ("Difficulty");
 						GUILayout.EndHorizontal ();
@@ -351,7 +351,7 @@ public class MenuController : MonoBehaviour {
 							GUILayout.EndHorizontal ();
 						}
 					}
-					else if (selectedSPGrindInt == 1) {
+					else if (selectedSPGridInt == 1) {
 						
 	
 						
@@ -363,8 +363,8 @@ public class MenuController : MonoBehaviour {
 							GUILayout.BeginHorizontal (deckController.scrollStyle);
 								if (GUILayout.Button ("Start game", startGameButtonStyle)) {
 	
-									networkManager.horderBotsAmount = 1;
-									networkManager.horderBotsDifficulty = 1;
+									networkManager.hordeBotsAmount = 1;
+									networkManager.hordeBotsDifficulty = 1;
 									networkManager.SpawnSPPlayer (0);
 									networkManager.SpawnAISPBots (1, 1);
 									
@@ -416,9 +416,9 @@ public class MenuController : MonoBehaviour {
 					GUILayout.EndHorizontal();
 
 					GUILayout.BeginHorizontal(deckController.scrollStyle);
-						selectedMPGrindInt = GUILayout.SelectionGrid (selectedMPGrindInt, mpGridGames, 2);
+						selectedMPGridInt = GUILayout.SelectionGrid (selectedMPGridInt, mpGridGames, 2);
 					GUILayout.EndHorizontal();
-					if (selectedMPGrindInt == 0) {
+					if (selectedMPGridInt == 0) {
 						// Skirmish
 						
 						// Reset co-op info
@@ -457,7 +457,7 @@ public class MenuController : MonoBehaviour {
 							GUILayout.EndHorizontal();
 						}
 					}
-					else if (selectedMPGrindInt == 1) {
+					else if (selectedMPGridInt == 1) {
 						// Co-op
 						
 						// Set back to zero after skirmish

@@ -221,7 +221,7 @@ public class Hero : MonoBehaviour {
 			else {
 				oponent = available[Random.Range(0, available.Count)];
 
-				if (this.gc.turnController.nm.menuController.selectedSPGrindInt == 0) { // bot poeple can choose player as target
+				if (this.gc.turnController.nm.menuController.selectedSPGridInt == 0) { // bot poeple can choose player as target
 					int r = 0;
 					if (this.gc.turnController.nm.menuController.selectedDifficulty == 0) { // hard mode
 						r = 4;

@@ -219,13 +219,13 @@ public class TurnController : MonoBehaviour {
 	public void HandleSPHorde(){
 		if(nm.spMode == "horde"){
 			if(GotOponents() == false){
-				if(nm.horderBotsAmount < 3){
-					nm.horderBotsAmount += 1;
+				if(nm.hordeBotsAmount < 3){
+					nm.hordeBotsAmount += 1;
 				}else{
-					nm.horderBotsAmount = 1;
-					nm.horderBotsDifficulty += 1;
+					nm.hordeBotsAmount = 1;
+					nm.hordeBotsDifficulty += 1;
 				}
-				if(nm.horderBotsDifficulty == 4){
+				if(nm.hordeBotsDifficulty == 4){
 					drawResultScreen = true;
 					gameResult = GameResult.Win;
 					Time.timeScale = 0;
@@ -240,7 +240,7 @@ public class TurnController : MonoBehaviour {
 	public void GenerateNextHordeSP(){
 		nextHordeConfirm = false;
 		Time.timeScale = 1;
-		nm.SpawnAISPBots(nm.horderBotsAmount, nm.horderBotsDifficulty);
+		nm.SpawnAISPBots(nm.hordeBotsAmount, nm.hordeBotsDifficulty);
 		gc.player.health = gc.player.defaultHealth;
 		gc.player.concentration = gc.player.defaultConcentration;
 		gc.player.healthAndStaminaSet = false;

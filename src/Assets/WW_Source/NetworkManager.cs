@@ -37,8 +37,8 @@ public class NetworkManager : MonoBehaviour {
 	
 	public string spMode = string.Empty;
 	public GameObject aiBotPrefab;
-	public int horderBotsAmount;
-	public int horderBotsDifficulty;
+	public int hordeBotsAmount;
+	public int hordeBotsDifficulty;
 
 	void Start () {
 		// Set server details for the MasterServer. (Other clients don't need to set it)
