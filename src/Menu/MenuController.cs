@@ -292,19 +292,19 @@ public class MenuController : MonoBehaviour {
 		DrawBackButton(0);
 		RestoreMatrix();
 		
-		GUIStyle GUIStyle = GUI.skin.label;
-		GUIStyle.alignment = TextAnchor.MiddleLeft;
+		GUIStyle labelStyle = GUI.skin.label;
+		labelStyle.alignment = TextAnchor.MiddleLeft;
 		
 		float scaleP = Screen.width/originalWidth;
 		float horizontalWidth = 120*scaleP;
 		float verticalWidth = 30*scaleP;
 		float scrollbarWidth = 5*scaleP;
 		float scrollContainerWidth = 160*scaleP;
-		float menuTreeWid = Screen.width*0.3f+10f;
-		float menuTreeHei = 10;
-		float menuTreeSpc = Screen.width-menuTreeWid-10f;
+		float menuAreaX = Screen.width*0.3f+10f;
+		float menuAreaY = 10;
+		float menuAreaWidth = Screen.width-menuAreaX-10f;
 		
-		GUILayout.BeginArea(new Rect(menuTreeWid, menuTreeHei, menuTreeSpc, Screen.height-20), deckController.scrollStyle);
+		GUILayout.BeginArea(new Rect(menuAreaX, menuAreaY, menuAreaWidth, Screen.height-20), deckController.scrollStyle);
 		if (! drawPlayersDecks) {
 			if (!Network.isClient && !Network.isServer) {
 				// Create new network
@@ -395,19 +395,19 @@ public class MenuController : MonoBehaviour {
 		DrawBackButton(0);
 		RestoreMatrix();
 		
-		GUIStyle GUIStyle = GUI.skin.label;
-		GUIStyle.alignment = TextAnchor.MiddleLeft;
+		GUIStyle labelStyle = GUI.skin.label;
+		labelStyle.alignment = TextAnchor.MiddleLeft;
 		
 		float scaleP = Screen.width/originalWidth;
 		float horizontalWidth = 120*scaleP;
 		float verticalWidth = 30*scaleP;
 		float scrollbarWidth = 5*scaleP;
 		float scrollContainerWidth = 160*scaleP;
-		float menuTreeWid = Screen.width*0.3f+10f;
-		float menuTreeHei = 10;
-		float menuTreeSpc = Screen.width-menuTreeWid-10f;
+		float menuAreaX = Screen.width*0.3f+10f;
+		float menuAreaY = 10;
+		float menuAreaWidth = Screen.width-menuAreaX-10f;
 		
-		GUILayout.BeginArea(new Rect(menuTreeWid, menuTreeHei, menuTreeSpc, Screen.height-20), deckController.scrollStyle);
+		GUILayout.BeginArea(new Rect(menuAreaX, menuAreaY, menuAreaWidth, Screen.height-20), deckController.scrollStyle);
 			if (! drawPlayersDecks) {
 				if (!Network.isClient && !Network.isServer) {
 					// Create new network
@@ -432,7 +432,7 @@ public class MenuController : MonoBehaviour {
 							selectedSkirmishGridInt = GUILayout.SelectionGrid (selectedSkirmishGridInt, mpSkirmishGames, 3);
 						GUILayout.EndHorizontal();
 						GUILayout.BeginHorizontal(deckController.scrollStyle);
-							GUILayout.Label ("Game name:", GUIStyle);
+							GUILayout.Label ("Game name:", labelStyle);
 							gameComment = GUILayout.TextField(gameComment, 20, GUILayout.Width(200));
 						GUILayout.EndHorizontal();
 						if (selectedSkirmishGridInt == 0) {
@@ -473,7 +473,7 @@ public class MenuController : MonoBehaviour {
 						GUILayout.EndHorizontal();
 						
 						GUILayout.BeginHorizontal(deckController.scrollStyle);
-							GUILayout.Label ("Game name:", GUIStyle);
+							GUILayout.Label ("Game name:", labelStyle);
 							gameComment = GUILayout.TextField(gameComment, 20, GUILayout.Width(200));
 						GUILayout.EndHorizontal();
 						
@@ -679,8 +679,8 @@ public class MenuController : MonoBehaviour {
 	void DrawNewDeck () {
 		SetMatrix();
 		
-		GUIStyle GUIStyle = GUI.skin.label;
-		GUIStyle.alignment = TextAnchor.MiddleLeft;
+		GUIStyle labelStyle = GUI.skin.label;
+		labelStyle.alignment = TextAnchor.MiddleLeft;
 
 		
 		if (! deckController.drawCards) {
