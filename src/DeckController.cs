@@ -479,9 +479,9 @@ public class DeckController : MonoBehaviour {
 	public void DrawSPDeck(string identity, int spawnIndex){
 		string heroName = PlayerPrefs.GetString("dhero_" + identity);
 		
-		string spawHeroName = (heroName == "erghar" ? "HeroWolfAir" :
-		                       heroName == "rothal" ? "HeroWolfFire" :
-		                       heroName == "therius" ? "HeroWolfEarth" : "HeroWolfWater");
+		string spawnHeroName = (heroName == "erghar" ? "HeroWolfAir" :
+		                        heroName == "rothal" ? "HeroWolfFire" :
+		                        heroName == "therius" ? "HeroWolfEarth" : "HeroWolfWater");
 		
 		// draw playerHand
 		GameObject deck = Instantiate(testprefab, networkController.spawnObject[spawnIndex].position, networkController.spawnObject[spawnIndex].rotation) as GameObject;
@@ -491,7 +491,7 @@ public class DeckController : MonoBehaviour {
 		if(deck != null && handScript != null){
 			handScript.SetTcIndexLocal(spawnIndex);
 			
-			GameObject hero = Instantiate(Resources.Load("Heroes/" + spawHeroName),
+			GameObject hero = Instantiate(Resources.Load("Heroes/" + spawnHeroName),
 			                deck.transform.FindChild("place_hero").position,
 			                deck.transform.FindChild("place_hero").rotation) as GameObject;
 			
@@ -527,9 +527,9 @@ public class DeckController : MonoBehaviour {
 	public void DrawDeck(string identity, int spawnIndex){
 		string heroName = PlayerPrefs.GetString("dhero_" + identity);
 		
-		string spawHeroName = (heroName == "erghar" ? "HeroWolfAir" :
-		                       heroName == "rothal" ? "HeroWolfFire" :
-		                       heroName == "therius" ? "HeroWolfEarth" : "HeroWolfWater");
+		string spawnHeroName = (heroName == "erghar" ? "HeroWolfAir" :
+		                        heroName == "rothal" ? "HeroWolfFire" :
+		                        heroName == "therius" ? "HeroWolfEarth" : "HeroWolfWater");
 		
 		// draw playerHand
 		GameObject deck = Network.Instantiate(testprefab, networkController.spawnObject[spawnIndex].position, networkController.spawnObject[spawnIndex].rotation, 0) as GameObject;
@@ -539,7 +539,7 @@ public class DeckController : MonoBehaviour {
 		if(deck != null && handScript != null){
 			handScript.SetTcIndex(spawnIndex);
 			
-			GameObject heroObject = Network.Instantiate(Resources.Load("Heroes/" + spawHeroName), deck.transform.FindChild("place_hero").position, deck.transform.FindChild("place_hero").rotation, 0) as GameObject;
+			GameObject heroObject = Network.Instantiate(Resources.Load("Heroes/" + spawnHeroName), deck.transform.FindChild("place_hero").position, deck.transform.FindChild("place_hero").rotation, 0) as GameObject;
 			
 			Hero heroScript = heroObject.GetComponent<Hero>();
 			

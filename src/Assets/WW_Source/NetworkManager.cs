@@ -128,9 +128,9 @@ public class NetworkManager : MonoBehaviour {
 	
 	public void SpawnAISPBots(int amount, int difficulty) {
 		for(int i = 1; i <= amount; i++) {
-			GameObject var = (GameObject)Instantiate(aiBotPrefab, Vector3.zero, Quaternion.identity);
-			if(var) {
-				AIBot aibot = var.GetComponent<AIBot>();
+			GameObject botObject = (GameObject)Instantiate(aiBotPrefab, Vector3.zero, Quaternion.identity);
+			if(botObject) {
+				AIBot aibot = botObject.GetComponent<AIBot>();
 				if(aibot != null) {
 					switch(difficulty) {
 					case 1:
@@ -307,15 +307,15 @@ public class NetworkManager : MonoBehaviour {
 							}
 						GUILayout.EndHorizontal();
 
-						bool s = true;
+						bool allTeamsHavePlayers = true;
 						for(int x = 0; x < teamPlayers.Length; x ++) {
 							if(teamPlayers[x] == 0) {
-								s = false;
+								allTeamsHavePlayers = false;
 								break;
 							}
 						}
 
-						if(s && playerSpawned == true && gameController.player != null && gameController.player.coopTeamIndex != 0) {
+						if(allTeamsHavePlayers && playerSpawned == true && gameController.player != null && gameController.player.coopTeamIndex != 0) {
 							GUIStyle startButtonStyle = new GUIStyle(GUI.skin.button);
 							startButtonStyle.normal.textColor = Color.green;
 							startButtonStyle.hover.textColor = Color.green;
