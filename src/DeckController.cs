@@ -579,7 +579,7 @@ public class DeckController : MonoBehaviour {
 			}
 		}
 
-		editingDeckKey = "dhero_" + identity.ToString();
+		editingDeckKey = "dhero_" + identity;
 		choosedHero = deckName;
 		drawCards = true;
 

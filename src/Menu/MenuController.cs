@@ -161,7 +161,7 @@ public class MenuController : MonoBehaviour {
 										cardIndex = Random.Range (0, tempCards.Length);
 									}
 									
-									PlayerPrefs.SetString("dhero_" + deckKey + "_c" + i, tempCards[cardIndex].name.ToString());
+									PlayerPrefs.SetString("dhero_" + deckKey + "_c" + i, tempCards[cardIndex].name);
 									chooseFrom.Add(tempCards[cardIndex]);
 								}
 								
@@ -706,13 +706,13 @@ public class MenuController : MonoBehaviour {
 						PlayerPrefs.SetInt("PlayerDecks", deckKey);
 						PlayerPrefs.SetString("dhero_" + deckKey, deckController.choosedHero);
 						for (int i = 0; i < deckController.reservedCards.Count; i++) {
-							PlayerPrefs.SetString("dhero_" + deckKey + "_c" + i, deckController.reservedCards[i].name.ToString());
+							PlayerPrefs.SetString("dhero_" + deckKey + "_c" + i, deckController.reservedCards[i].name);
 						}
 					}
 					else {
 						PlayerPrefs.SetString(deckController.editingDeckKey, deckController.choosedHero);
 						for (int i = 0; i < deckController.reservedCards.Count; i++) {
-							PlayerPrefs.SetString(deckController.editingDeckKey + "_c" + i, deckController.reservedCards[i].name.ToString());
+							PlayerPrefs.SetString(deckController.editingDeckKey + "_c" + i, deckController.reservedCards[i].name);
 						}
 					}
 					PlayerPrefs.Save();

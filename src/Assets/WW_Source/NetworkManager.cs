@@ -238,7 +238,7 @@ public class NetworkManager : MonoBehaviour {
 
 					gameController.turnController.SetCoopMode(true);
 
-					string removeCoop = (instanceGameName.Replace(" Co-op", string.Empty));
+					string removeCoop = instanceGameName.Replace(" Co-op", string.Empty);
 
 					string[] split = removeCoop.Split("vs".ToCharArray(),System.StringSplitOptions.RemoveEmptyEntries);
 					int[] teamPlayers = new int[split.Length];
@@ -285,7 +285,7 @@ public class NetworkManager : MonoBehaviour {
 								GUILayout.EndHorizontal();
 								
 								GUILayout.BeginHorizontal();
-								GUILayout.Label(maxPlayersInTeamCounter + " of " + split[i].ToString());
+								GUILayout.Label(maxPlayersInTeamCounter + " of " + split[i]);
 								GUILayout.EndHorizontal();
 								
 								for(int j = 0; j < gameController.turnController.heroes.Count; j ++) {
