@@ -324,7 +324,7 @@ public class DeckController : MonoBehaviour {
 			text += "<b>" + card.coolDown.ToString() + " - turns cooldown</b>\n";
 			text += "<b>" + card.cost.ToString() + " - stamina cost</b>\n";
 
-			if(card.race == 4){
+			if(card.race == PlayCard.cardRaces.Clerk){
 
 				if(card.element == 1){
 					text += "\n<b>Special:</b> active recon spell\n";
@@ -344,7 +344,7 @@ public class DeckController : MonoBehaviour {
 			if(card.race == 1){
 				text += "\nWolves are very effective in assault hero hand or with combination with FireWitch. Low stamina cost and no cooldown is advantage against dragons.";
 			}else
-			if(card.race == 2){
+			if(card.race == PlayCard.cardRaces.Monster){
 				text += "\nDragons - strongest cards in attack. But no defence and high stamina cost with cooldowns. It is good to have at least one in deck.";
 			}else
 			if(card.race == 3){
@@ -504,7 +504,7 @@ public class DeckController : MonoBehaviour {
 				heroScript.SetTcIndexLocal(spawnIndex);
 				heroScript.SetPlayerNameLocal(PlayerPrefs.GetString("profile_name", string.Empty));
 				
-				for(int i = 0; i <5; i++){
+				for(int i = 0; i < maxCards; i++){
 					string cardName = PlayerPrefs.GetString("dhero_" + identity + "_c" + i).Substring(8);
 					
 					GameObject card = Instantiate(Resources.Load("Cards/" + cardName),
@@ -547,7 +547,7 @@ public class DeckController : MonoBehaviour {
 				heroScript.SetTcIndex(spawnIndex);
 				heroScript.SetPlayerName(PlayerPrefs.GetString("profile_name", string.Empty));
 				
-				for(int i = 0; i <5; i++){
+				for(int i = 0; i < maxCards; i++){
 
 					string cardName = PlayerPrefs.GetString("dhero_" + identity + "_c" + i).Substring(8);
 
@@ -568,7 +568,7 @@ public class DeckController : MonoBehaviour {
 
 	public void EditDeck(string identity, string deckName){
 
-		for(int i = 0; i <5; i++){
+		for(int i = 0; i < maxCards; i++){
 			string card = PlayerPrefs.GetString("dhero_" + identity + "_c" + i);
 			
 			for(int j = 0; j < cards.Length; j++){

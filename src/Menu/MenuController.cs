@@ -155,7 +155,7 @@ public class MenuController : MonoBehaviour {
 								
 								Texture[] tempCards = deckController.cards;
 								List<Texture> chooseFrom = new List<Texture>();
-								for (int i = 0; i < 5; i++) {
+								for (int i = 0; i < deckController.maxCards; i++) {
 									int cardIndex = Random.Range (0, tempCards.Length);
 									while (chooseFrom.Contains(tempCards[cardIndex])) {
 										cardIndex = Random.Range (0, tempCards.Length);
@@ -643,7 +643,7 @@ public class MenuController : MonoBehaviour {
 							GUILayout.Space(15*scaleP);
 							//Card container
 							GUILayout.BeginHorizontal();
-								for (int j = 0; j < 5; j++) {
+								for (int j = 0; j < deckController.maxCards; j++) {
 									string currentCard = PlayerPrefs.GetString("dhero_" + key + "_c" + j);
 									// Draw found cards
 									for (int k = 0; k < deckController.cards.Length; k++) {
@@ -696,7 +696,7 @@ public class MenuController : MonoBehaviour {
 			// Draw deckinfo
 			DrawBackButton(21);
 			GUI.Label (new Rect (mainMenuStartX, mainMenuStartY, buttonWidth, buttonHeight*7), "Now select 5 cards to your deck. You can't have same card in the deck. Tap on card will add that card to your deck. To remove card from deck, simply tap on card in your deck.");
-			if (deckController.reservedCards.Count == 5) {
+			if (deckController.reservedCards.Count == deckController.maxCards) {
 				if(GUI.Button(new Rect(mainMenuStartX,mainMenuStartY+235,buttonWidth,buttonHeight), "Save Deck", mainMenuStyle)) {
 					deckController.drawCardInfoIndex = 0;
 					if (deckController.editingDeckKey == string.Empty) {

@@ -195,7 +195,7 @@ public class Hero : MonoBehaviour {
 			}
 
 			if (this.turnCard != null && this.turnOponent == null && gc.turnController.heroes.Count > 0) {
-				if (turnCard.race == 4) { // if race is witch, no oponent is needed
+				if (turnCard.race == PlayCard.cardRaces.Clerk) { // if race is witch, no oponent is needed
 					SetPrepared(true);
 				}
 				else {

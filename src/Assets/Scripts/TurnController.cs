@@ -543,7 +543,7 @@ public class TurnController : MonoBehaviour {
 	}
 	
 	void OnGUI(){
-		float ratio = (float)Screen.width / nm.deckController.originalWidth;
+		float ratio = Screen.width / nm.deckController.originalWidth;
 		GUI.skin = nm.menuController.wwSkin;
 		GUI.skin.font = nm.menuController.guiFont;
 		
