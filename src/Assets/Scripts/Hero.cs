@@ -122,7 +122,7 @@ public class Hero : MonoBehaviour {
 				}
 			}
 
-			// set unique hero class stuff hereering
+			// set unique hero class stuff here
 			if (!classesInitialized && this.mainCards.Count > 0) {
 				if (Class == HeroClass.Recon) {
 					classesInitialized = true;
@@ -223,10 +223,10 @@ public class Hero : MonoBehaviour {
 
 				if (this.gc.turnController.nm.menuController.selectedSPGridInt == 0) { // bot poeple can choose player as target
 					int r = 0;
-					if (this.gc.turnController.nm.menuController.selectedDifficulty == 0) { // hard mode
+					if (this.gc.turnController.nm.menuController.selectedDifficulty == 0) { // easy mode
 						r = 4;
 					}
-					else if (this.gc.turnController.nm.menuController.selectedDifficulty == 1) { // medium mode
+					else if (this.gc.turnController.nm.menuController.selectedDifficulty == 1) { // normal mode
 						r = 2;
 					}
 

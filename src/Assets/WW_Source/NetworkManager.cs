@@ -11,7 +11,7 @@ public class NetworkManager : MonoBehaviour {
 	public string serverIpAddress 			= "203.0.113.10";							// public static IP Address for this server
 	public int serverPort 					= 24900;									// MasterServer port
 	public string facilitatorIpAddress 		= "203.0.113.10";							// same IP Address for this server (used for NAT facilitation)
-	public int facilitatorPort 				= 24800;									// open UDP port for slot traversal
+	public int facilitatorPort 				= 24800;									// open UDP port for NAT traversal
 
 	public int maxPlayers;
 	
