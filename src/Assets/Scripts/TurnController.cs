@@ -293,26 +293,26 @@ public class TurnController : MonoBehaviour {
 	
 	
 	[RPC] void EndGameCoopRPC(){
-		int teamAPLayers = 0;
-		int teamBPLayers = 0;
+		int teamAPlayers = 0;
+		int teamBPlayers = 0;
 		for(int z = 0; z < heroes.Count; z++){
 			
 			if(heroes[z] == null){ continue; }
 					
 			if(gc.player.coopTeamIndex == heroes[z].coopTeamIndex){
 				if(heroes[z].dead == false){
-					teamAPLayers += 1;
+					teamAPlayers += 1;
 				}
 			}else{
 				if(heroes[z].dead == false){
-					teamBPLayers += 1;
+					teamBPlayers += 1;
 				}
 			}
 		}
 		drawResultScreen = true;
-		if(teamAPLayers == teamBPLayers){
+		if(teamAPlayers == teamBPlayers){
 			gameResult = GameResult.Draw;
-		}else if(teamAPLayers > teamBPLayers){
+		}else if(teamAPlayers > teamBPlayers){
 			gameResult = GameResult.Win;
 		}else{
 			gameResult = GameResult.Loose;
