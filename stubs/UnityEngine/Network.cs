@@ -65,7 +65,7 @@ namespace UnityEngine {
 			public TcpClient tcp;
 			public BinaryWriter writer;
 			public NetworkPlayer player;
-			public bool open = true, gone;
+			public bool open = true, gone, pending;
 		}
 
 		public static string natFacilitatorIP = string.Empty;
@@ -146,6 +146,7 @@ namespace UnityEngine {
 		public static void CloseConnection(NetworkPlayer target, bool sendDisconnectionNotification) {
 			Conn c = conns.Find(x => x.player == target);
 			if (c == null) return;
+			EndFrame(c);
 			c.open = false;
 			conns.Remove(c);
 			try {
@@ -340,6 +341,7 @@ namespace UnityEngine {
 		}
 
 		static void Close(Conn c) {
+			EndFrame(c);
 			c.open = false;
 			c.gone = true;
 			try {
@@ -353,6 +355,24 @@ namespace UnityEngine {
 			try {
 				c.writer.Write(msg.Length);
 				c.writer.Write(msg);
+				c.pending = true;
+			}
+			catch (IOException) { }
+			catch (ObjectDisposedException) { }
+		}
+
+		// Called by the core at the end of every frame: like Unity's, what a copy sent in one frame arrives in one.
+		internal static void EndFrame() {
+			foreach (Conn c in conns) EndFrame(c);
+			EndFrame(serverConn);
+		}
+
+		// a message of length 0 ends the frame's messages on a connection
+		static void EndFrame(Conn c) {
+			if (c == null || !c.open || !c.pending) return;
+			c.pending = false;
+			try {
+				c.writer.Write(0);
 			}
 			catch (IOException) { }
 			catch (ObjectDisposedException) { }
@@ -387,15 +407,22 @@ namespace UnityEngine {
 			catch (Exception) { }
 		}
 
-		// Background thread: one message is an int length and that many bytes; the end of the stream ends it.
+		// Background thread: one message is an int length and that many bytes; a frame's messages are handed on
+		// together at its end (length 0); the end of the stream ends it.
 		static void Read(Conn c) {
+			List<byte[]> frame = new List<byte[]>();
 			try {
 				BinaryReader r = new BinaryReader(c.tcp.GetStream());
 				while (true) {
 					int n = r.ReadInt32();
+					if (n == 0) {
+						lock (inbox) foreach (byte[] sent in frame) Post(c, sent);
+						frame.Clear();
+						continue;
+					}
 					byte[] msg = r.ReadBytes(n);
 					if (msg.Length < n) break;
-					Post(c, msg);
+					frame.Add(msg);
 				}
 			}
 			catch (Exception) { }
